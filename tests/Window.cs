@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -68,6 +70,36 @@ namespace Parm_Setting.Tests
 		public static void Raise(object sender, string onEvent)
 		{
 			sender.GetType().GetMethod(onEvent, Members).Invoke(sender, new object[] { EventArgs.Empty });
+		}
+
+		// Runs the action, closes each message box that it opens, and returns their texts (read from Mono's message box form).
+		public static List<string> Messages(Action action)
+		{
+			List<string> texts = new List<string>();
+			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+			closer.Interval = 100;
+			closer.Tick += delegate
+			{
+				foreach (Form open in new List<Form>(Application.OpenForms.OfType<Form>()))
+				{
+					FieldInfo text = open.GetType().GetField("msgbox_text", Members);
+					if (text != null)
+					{
+						texts.Add((string)text.GetValue(open));
+						open.Close();
+					}
+				}
+			};
+			closer.Start();
+			try
+			{
+				action();
+			}
+			finally
+			{
+				closer.Dispose();
+			}
+			return texts;
 		}
 	}
 }
