@@ -25,9 +25,10 @@ namespace Parm_Setting.Tests
 			ClearRegistry();
 			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
-			url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
-			ProcessStartInfo start = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DynDnsStub.exe") + " " + new Uri(url).Port + " dyn-user dyn-pass");
+			url = "http://127.0.0.1:" + port + "/";
+			ProcessStartInfo start = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DynDnsStub.exe") + " " + port + " dyn-user dyn-pass");
 			start.UseShellExecute = false;
 			start.RedirectStandardOutput = true;
 			service = Process.Start(start);
@@ -87,8 +88,9 @@ namespace Parm_Setting.Tests
 			Assert.Equal("127.0.0.1", Stored("IP"));
 			Assert.Equal("127.0.0.1", Text(form, "Last_IP"));
 			Assert.Equal("Current IP: 127.0.0.1", form.notifyIcon1.Text);
-			Assert.Contains("a.example: (none) -> 127.0.0.1", WaitFor("b.example"));
-			Assert.Contains("b.example: (none) -> 127.0.0.1", changes);
+			List<string> printed = WaitFor("b.example");
+			Assert.Contains("a.example: (none) -> 127.0.0.1", printed);
+			Assert.Contains("b.example: (none) -> 127.0.0.1", printed);
 			form.Close();
 		}
 
@@ -101,7 +103,8 @@ namespace Parm_Setting.Tests
 			WebClient client = new WebClient();
 			client.Credentials = new NetworkCredential("dyn-user", "dyn-pass");
 			client.DownloadString(url + "auth/dynamic.html?dnsto=192.0.2.1&host=end.example");
-			Assert.Equal(new[] { "end.example: (none) -> 192.0.2.1" }, WaitFor("end.example").GetRange(1, changes.Count - 1));
+			List<string> printed = WaitFor("end.example");
+			Assert.Equal(new[] { "end.example: (none) -> 192.0.2.1" }, printed.GetRange(1, printed.Count - 1));
 			form.Close();
 		}
 
