@@ -10,6 +10,8 @@ using System.Net;
 using System.Reflection;
 using System.Resources;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Forms;
 using Microsoft.Win32;
 [assembly: AssemblyTitle("Parm_Setting")]
@@ -382,19 +384,23 @@ namespace Parm_Setting
 						MessageBox.Show("Check Windows integrity - LocalMachine\\Software registry missing");
 						return;
 					}
-					registryKey.CreateSubKey("Complete Solutions");
+					registryKey.CreateSubKey("Complete Solutions").Close();
+					registryKey.Close();
 					registryKey = Registry.LocalMachine.OpenSubKey("Software\\Complete Solutions", writable: true);
 				}
-				registryKey.CreateSubKey("DynDns");
+				registryKey.CreateSubKey("DynDns").Close();
+				registryKey.Close();
 				registryKey = Registry.LocalMachine.OpenSubKey("Software\\Complete Solutions\\DynDns", writable: true);
 			}
 			Login.Text = registryKey.GetValue("Login", "").ToString();
-			Senha.Text = registryKey.GetValue("Password", "").ToString();
+			object password = registryKey.GetValue("Password", "");
+			Senha.Text = password is byte[] ? Encoding.UTF8.GetString(ProtectedData.Unprotect((byte[])password, null, DataProtectionScope.CurrentUser)) : password.ToString();
 			Host.Text = registryKey.GetValue("Hosts", "www.mysite.com.br").ToString();
 			GetIPURL.Text = registryKey.GetValue("IPDetectURL", "http://dynamic.zoneedit.com/checkip.html").ToString();
 			SetIPURL.Text = registryKey.GetValue("SetNewIPURL", "http://dynamic.zoneedit.com/auth/dynamic.html?dnsto=$IP$&host=$HOST$").ToString();
 			IP_Prefix.Text = registryKey.GetValue("IPDetectPrefix", "IP Address:").ToString();
 			Last_IP.Text = registryKey.GetValue("IP", "0.0.0.0").ToString();
+			registryKey.Close();
 			gCurIP = Last_IP.Text;
 			notifyIcon1.BalloonTipText = "Current IP: " + gCurIP;
 			notifyIcon1.Text = "Current IP: " + gCurIP;
@@ -452,7 +458,7 @@ namespace Parm_Setting
 				MessageBox.Show("Sufix not found on documment.");
 				return;
 			}
-			num = Math.Min(num - 1, text.Length);
+			num = Math.Min(num, text.Length);
 			text = text.Substring(0, num);
 			text = text.Replace("\n", "");
 			text = text.Replace("\r", "");
@@ -460,7 +466,6 @@ namespace Parm_Setting
 			if (!text.Equals(gCurIP))
 			{
 				Last_IP.Text = text;
-				gCurIP = text;
 				notifyIcon1.BalloonTipText = "Current IP: " + gCurIP;
 				notifyIcon1.Text = "Current IP: " + gCurIP;
 				string text2 = ParseHosts(Host.Text);
@@ -472,6 +477,7 @@ namespace Parm_Setting
 				{
 					RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("Software\\Complete Solutions\\DynDns", writable: true);
 					registryKey.SetValue("IP", text);
+					registryKey.Close();
 					Last_IP.Text = text;
 					gCurIP = Last_IP.Text;
 					notifyIcon1.BalloonTipText = "Current IP: " + gCurIP;
@@ -488,11 +494,12 @@ namespace Parm_Setting
 		{
 			RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("Software\\Complete Solutions\\DynDns", writable: true);
 			registryKey.SetValue("Login", Login.Text);
-			registryKey.SetValue("Password", Senha.Text);
+			registryKey.SetValue("Password", ProtectedData.Protect(Encoding.UTF8.GetBytes(Senha.Text), null, DataProtectionScope.CurrentUser));
 			registryKey.SetValue("Hosts", Host.Text);
 			registryKey.SetValue("IPDetectURL", GetIPURL.Text);
 			registryKey.SetValue("SetNewIPURL", SetIPURL.Text);
 			registryKey.SetValue("IPDetectPrefix", IP_Prefix.Text);
+			registryKey.Close();
 			Last_IP.Text = gCurIP;
 		}
 
@@ -525,6 +532,7 @@ namespace Parm_Setting
 		{
 			RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("Software\\Complete Solutions\\DynDns", writable: true);
 			Last_IP.Text = registryKey.GetValue("IP", "0.0.0.0").ToString();
+			registryKey.Close();
 			gCurIP = Last_IP.Text;
 			notifyIcon1.BalloonTipText = "Current IP: " + gCurIP;
 			notifyIcon1.Text = "Current IP: " + gCurIP;

@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -32,6 +33,10 @@ namespace Parm_Setting.Tests
 			form = Start();
 			Assert.NotNull(Registry.LocalMachine.OpenSubKey(KeyPath));
 			form.Close();
+			Store("Password", "kept in plain text before");
+			form = Start();
+			Assert.Equal("kept in plain text before", Text(form, "Senha"));
+			form.Close();
 		}
 
 		[Fact]
@@ -51,8 +56,9 @@ namespace Parm_Setting.Tests
 			form.Close();
 			for (int i = 0; i < fields.Length; i++)
 			{
-				Assert.Equal("typed " + values[i], Stored(values[i]));
+				Assert.Equal(values[i] == "Password" ? null : "typed " + values[i], Stored(values[i]) as string);
 			}
+			Assert.DoesNotContain("typed Password", Encoding.UTF8.GetString((byte[])Stored("Password")));
 			Assert.Equal("10.0.0.7", Stored("IP"));
 			form = Start();
 			for (int i = 0; i < fields.Length; i++)

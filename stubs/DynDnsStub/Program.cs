@@ -28,7 +28,7 @@ namespace DynDnsStub
 				string answer;
 				if (request.Url.AbsolutePath == "/checkip.html")
 				{
-					answer = "<html><body>IP Address: " + request.RemoteEndPoint.Address + "\n</body></html>";
+					answer = "<html><body>IP Address: " + request.RemoteEndPoint.Address + "</body></html>";
 				}
 				else if (request.Url.AbsolutePath != "/auth/dynamic.html")
 				{
