@@ -466,8 +466,6 @@ namespace Parm_Setting
 			if (!text.Equals(gCurIP))
 			{
 				Last_IP.Text = text;
-				notifyIcon1.BalloonTipText = "Current IP: " + gCurIP;
-				notifyIcon1.Text = "Current IP: " + gCurIP;
 				string text2 = ParseHosts(Host.Text);
 				text2 = pega_pagina(SetIPURL.Text.Replace("$IP$", text).Replace("$HOST$", text2), Login.Text, Senha.Text);
 				text2 = text2.Replace("\n", "");
