@@ -444,34 +444,32 @@ namespace Parm_Setting
 		private void Get_IP_Click(object sender, EventArgs e)
 		{
 			string text = pega_pagina(GetIPURL.Text, "", "");
-			int num = text.IndexOf(IP_Prefix.Text);
-			if (num < 0)
+			int index = text.IndexOf(IP_Prefix.Text);
+			if (index < 0)
 			{
 				MessageBox.Show("Prefix not found on documment.");
 				MessageBox.Show(text);
 				return;
 			}
-			text = text.Substring(num + IP_Prefix.Text.Trim().Length);
-			num = text.IndexOf("<");
-			if (num < 0)
+			text = text.Substring(index + IP_Prefix.Text.Trim().Length);
+			index = text.IndexOf("<");
+			if (index < 0)
 			{
 				MessageBox.Show("Sufix not found on documment.");
 				return;
 			}
-			num = Math.Min(num, text.Length);
-			text = text.Substring(0, num);
+			text = text.Substring(0, index);
 			text = text.Replace("\n", "");
 			text = text.Replace("\r", "");
 			text = text.Trim();
 			if (!text.Equals(gCurIP))
 			{
 				Last_IP.Text = text;
-				string text2 = ParseHosts(Host.Text);
-				text2 = pega_pagina(SetIPURL.Text.Replace("$IP$", text).Replace("$HOST$", text2), Login.Text, Senha.Text);
-				text2 = text2.Replace("\n", "");
-				text2 = text2.Replace("\r", "");
-				text2 = text2.Trim();
-				if (text2.IndexOf("<SUCCESS") >= 0)
+				string answer = pega_pagina(SetIPURL.Text.Replace("$IP$", text).Replace("$HOST$", ParseHosts(Host.Text)), Login.Text, Senha.Text);
+				answer = answer.Replace("\n", "");
+				answer = answer.Replace("\r", "");
+				answer = answer.Trim();
+				if (answer.IndexOf("<SUCCESS") >= 0)
 				{
 					RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("Software\\Complete Solutions\\DynDns", writable: true);
 					registryKey.SetValue("IP", text);
