@@ -412,8 +412,7 @@ namespace Parm_Setting
 			WebRequest webRequest = WebRequest.Create(pagina);
 			if (usuario.Length > 0)
 			{
-				NetworkCredential credentials = new NetworkCredential(usuario, senha);
-				webRequest.Credentials = credentials;
+				webRequest.Credentials = new NetworkCredential(usuario, senha);
 			}
 			else
 			{
@@ -576,8 +575,7 @@ namespace Parm_Setting.Properties
 			{
 				if (object.ReferenceEquals(resourceMan, null))
 				{
-					ResourceManager resourceManager = new ResourceManager("Parm_Setting.Properties.Resources", typeof(Resources).Assembly);
-					resourceMan = resourceManager;
+					resourceMan = new ResourceManager("Parm_Setting.Properties.Resources", typeof(Resources).Assembly);
 				}
 				return resourceMan;
 			}
@@ -600,8 +598,7 @@ namespace Parm_Setting.Properties
 		{
 			get
 			{
-				object @object = ResourceManager.GetObject("bandeira", resourceCulture);
-				return (Bitmap)@object;
+				return (Bitmap)ResourceManager.GetObject("bandeira", resourceCulture);
 			}
 		}
 
@@ -609,8 +606,7 @@ namespace Parm_Setting.Properties
 		{
 			get
 			{
-				object @object = ResourceManager.GetObject("CD", resourceCulture);
-				return (Bitmap)@object;
+				return (Bitmap)ResourceManager.GetObject("CD", resourceCulture);
 			}
 		}
 
@@ -618,8 +614,7 @@ namespace Parm_Setting.Properties
 		{
 			get
 			{
-				object @object = ResourceManager.GetObject("img_bg", resourceCulture);
-				return (Bitmap)@object;
+				return (Bitmap)ResourceManager.GetObject("img_bg", resourceCulture);
 			}
 		}
 
@@ -627,8 +622,7 @@ namespace Parm_Setting.Properties
 		{
 			get
 			{
-				object @object = ResourceManager.GetObject("img_logo_login", resourceCulture);
-				return (Bitmap)@object;
+				return (Bitmap)ResourceManager.GetObject("img_logo_login", resourceCulture);
 			}
 		}
 
